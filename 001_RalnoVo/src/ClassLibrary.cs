@@ -25,12 +25,12 @@ namespace RalnoVo
         public int SplitterDistance;
         public string Language;
         public List<UserServerPreferences> ServerPreferences;
-        public PointerFileViewPreferences PointerFilePreferences;
+        public PointerFileColumnPreferences PointerFilePreferences;
 
         public UserPreferences()
         {
             ServerPreferences = new List<UserServerPreferences>();
-            PointerFilePreferences = new PointerFileViewPreferences();
+            PointerFilePreferences = new PointerFileColumnPreferences();
         }
 
         /// <summary>
@@ -191,7 +191,9 @@ namespace RalnoVo
         InsertSelectedRows = 4,
         InsertSelectedRowsWithHeaders = 8,
         InsertSelectedImages = 16,
-        InsertSelectedImagesWithText = 32
+        InsertSelectedImagesWithText = 32,
+        All = InsertText | InsertImage | InsertSelectedRows | InsertSelectedRowsWithHeaders
+            | InsertSelectedImages | InsertSelectedImagesWithText
     }
 
     /// <summary>

@@ -101,26 +101,26 @@ namespace RalnoVo
       MakeFlat(previousImageButton);
       MakeFlat(nextImageButton);
       
-      searchButton.Text = soldaRex.Text(TextEnum.tbSearch);
-      insertTextButton.Text = soldaRex.Text(TextEnum.tbInsertText);
-      insertImageButton.Text = soldaRex.Text(TextEnum.tbInsertImage);
-      pointerFileButton.Text = soldaRex.Text(TextEnum.tbPointerFile);
-      this.searchGroupBox.Text = soldaRex.Text(TextEnum.tbSearchSentence);
-      this.textGroupBox.Text = soldaRex.Text(TextEnum.tbContent);
-      this.insertSelectedRowsMenuItem.Text = soldaRex.Text(TextEnum.tbInsertSelectedRows);
-      this.insertRowsWithHeaderMenuItem.Text = soldaRex.Text(TextEnum.tbInserSelectedRowsWithHeaders);
-      this.insertMultipleImagesMenuItem.Text = soldaRex.Text(TextEnum.tbInsertMultipleImages);
-      this.insertMultipleImagesPlusDataMenuItem.Text = soldaRex.Text(TextEnum.tbInsertMultipleImagesPlusText);
-      this.selectColumnsToolStripMenuItem.Text = soldaRex.Text(TextEnum.tbSelectColumns);
-      this.searchPropertiesMenuItem.Text = soldaRex.Text(TextEnum.tbSearchProperties);
+      searchButton.Text = soldaRex.Text(TextEnum.SearchButton);
+      insertTextButton.Text = soldaRex.Text(TextEnum.InsertTextButton);
+      insertImageButton.Text = soldaRex.Text(TextEnum.InsertImageButton);
+      pointerFileButton.Text = soldaRex.Text(TextEnum.PointerFileButton);
+      this.searchGroupBox.Text = soldaRex.Text(TextEnum.SearchGroupBox);
+      this.textGroupBox.Text = soldaRex.Text(TextEnum.TextGroupBox);
+      this.insertSelectedRowsMenuItem.Text = soldaRex.Text(TextEnum.InsertSelectedRowsMenuItem);
+      this.insertRowsWithHeaderMenuItem.Text = soldaRex.Text(TextEnum.InsertSelectedRowsWithHeaderMenuItem);
+      this.insertMultipleImagesMenuItem.Text = soldaRex.Text(TextEnum.InsertMultipleImagesMenuItem);
+      this.insertMultipleImagesPlusDataMenuItem.Text = soldaRex.Text(TextEnum.InsertMultipleImagesPlusDataMenuItem);
+      this.selectColumnsToolStripMenuItem.Text = soldaRex.Text(TextEnum.SelectColumnsMenuItem);
+      this.searchPropertiesMenuItem.Text = soldaRex.Text(TextEnum.SearchPropertiesMenuItem);
       insertTextButton.Visible = soldaRex.InsertTextVisible || soldaRex.InsertSelectedRowsVisible;
       insertTextButton.Enabled = false;
       // The label follows the active insert mode. Insert text takes precedence over insert
       // selected rows, the same order the click handler uses.
       insertTextButton.Text = soldaRex.InsertTextVisible
-        ? soldaRex.Text(TextEnum.tbInsertText)
+        ? soldaRex.Text(TextEnum.InsertTextButton)
         : soldaRex.InsertSelectedRowsVisible
-          ? soldaRex.Text(TextEnum.tbInsertSelectedRows)
+          ? soldaRex.Text(TextEnum.InsertSelectedRowsMenuItem)
           : "?";
       
       UserPreferences userPreferences= soldaRex.UserPreferences;
@@ -220,7 +220,7 @@ namespace RalnoVo
     {
       RadMessageBox.Show(this, 
         message,
-        soldaRex.Text(TextEnum.tbSearchError), 
+        soldaRex.Text(TextEnum.SoldaRexError), 
         MessageBoxButtons.OK, 
         Telerik.WinControls.RadMessageIcon.Error );
     }
@@ -236,8 +236,8 @@ namespace RalnoVo
       if (string.IsNullOrWhiteSpace(searchTextBox.Text))
       {
         RadMessageBox.Show(this, 
-          soldaRex.Text(TextEnum.tbNoSearchSentence),
-          soldaRex.Text(TextEnum.tbSearchInfo), 
+          soldaRex.Text(TextEnum.EnterSearchWordsText),
+          soldaRex.Text(TextEnum.SoldaRexMessage), 
           MessageBoxButtons.OK, 
           Telerik.WinControls.RadMessageIcon.Info);
         
@@ -246,8 +246,8 @@ namespace RalnoVo
       if (controller.SelectedDatabase == null)
       {
         RadMessageBox.Show(this, 
-          soldaRex.Text(TextEnum.tbNoDatabase),
-          soldaRex.Text(TextEnum.tbSearchInfo), 
+          soldaRex.Text(TextEnum.SelectDatabaseText),
+          soldaRex.Text(TextEnum.SoldaRexMessage), 
           MessageBoxButtons.OK,
           Telerik.WinControls.RadMessageIcon.Info);
         
@@ -394,7 +394,7 @@ namespace RalnoVo
       // selection as a table with headers.
       if (soldaRex.InsertTextVisible)
       {
-        soldaRex.DoInsertText(webBrowser.DocumentText);
+        soldaRex.DoInsertText(controller.FormatHtml());
       }
       else if (soldaRex.InsertSelectedRowsVisible)
       {
@@ -560,8 +560,8 @@ namespace RalnoVo
     private void ShowNoHits()
     {
       RadMessageBox.Show(this, 
-        soldaRex.Text(TextEnum.tbNoHits),
-        soldaRex.Text(TextEnum.tbSearchInfo), 
+        soldaRex.Text(TextEnum.NoHitsString),
+        soldaRex.Text(TextEnum.SoldaRexMessage), 
         MessageBoxButtons.OK, 
         Telerik.WinControls.RadMessageIcon.Info);
     }
@@ -709,8 +709,8 @@ namespace RalnoVo
     public DisplayFields(SoldaRex soldaRex, UserDatabasePreferences selectedDatabase)
     {
       InitializeComponent();
-      this.Text = soldaRex.Text(TextEnum.tbDisplayFields);
-      fieldsGroupBox.Text = soldaRex.Text(TextEnum.tbDisplayFieldsGroupBoxHeader);
+      this.Text = soldaRex.Text(TextEnum.ChooseDisplayColumnsTitle);
+      fieldsGroupBox.Text = soldaRex.Text(TextEnum.FieldsGroupBoxText);
       foreach (ListField listField in selectedDatabase.ListFields)
       {
         var item = new ListViewItem(listField.Description.Text(soldaRex.Language));

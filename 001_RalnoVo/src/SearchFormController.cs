@@ -396,10 +396,10 @@ namespace RalnoVo
             get
             {
                 var sb = new StringBuilder();
-                sb.AppendFormat(soldaRex.Text(DorsaRex.TextEnum.Hits), model.Hits);
+                sb.AppendFormat(soldaRex.Text(DorsaRex.TextEnum.RecordsString), model.Hits);
                 if (model.ImageCount > 0)
                 {
-                    sb.AppendFormat(soldaRex.Text(DorsaRex.TextEnum.MediaCount), model.CurrentImage, model.ImageCount);
+                    sb.AppendFormat(soldaRex.Text(DorsaRex.TextEnum.ImagesString), model.CurrentImage, model.ImageCount);
                 }
                 return sb.ToString();
             }

@@ -22,10 +22,10 @@ namespace RalnoVo
             InitializeComponent();
             this.soldaRex = soldaRex;
 
-            Text = soldaRex.Text(TextEnum.OptionsForm);
-            serverUrlLabel.Text = soldaRex.Text(TextEnum.ServerUrl);
-            showHintsLabel.Text = soldaRex.Text(TextEnum.ShowHints);
-            okButton.Text = soldaRex.Text(TextEnum.Ok);
+            Text = soldaRex.Text(TextEnum.SettingsDialogTitle);
+            serverUrlLabel.Text = soldaRex.Text(TextEnum.SettingsDialogServerUrlLabel);
+            showHintsLabel.Text = soldaRex.Text(TextEnum.SettingsDialogShowHintsLabel);
+            okButton.Text = soldaRex.Text(TextEnum.OKButton);
 
             // Offers every known server URL.
             var preferences = from server in soldaRex.UserPreferences.ServerPreferences
@@ -68,7 +68,7 @@ namespace RalnoVo
             }
             else
             {
-                errorMessageTextBox.Text = string.Format(soldaRex.Text(TextEnum.UrlNotFound), url);
+                errorMessageTextBox.Text = string.Format(soldaRex.Text(TextEnum.ServerNotConnectedString), url);
             }
         }
 

@@ -37,7 +37,7 @@ namespace RalnoVo
         /// <param name="texts"></param>
         /// <param name="options"></param>
         public SoldaRex(OfficeComponent officeComponent, SoldaRexTexts texts,
-            SoldaRexOptions options = SoldaRexOptions.InsertAll)
+            SoldaRexOptions options = SoldaRexOptions.All)
         {
             this.options = options;
             this.Texts = texts;
@@ -187,7 +187,7 @@ namespace RalnoVo
         private void ShowError(Exception ex)
         {
             MessageBox.Show(ex.Message + " (" + Preferences.Url + ")",
-                                this.Text(TextEnum.ApplicationTitle),
+                                this.Text(TextEnum.SoldaRexError),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning,
                                 MessageBoxDefaultButton.Button1);

@@ -21,10 +21,9 @@ namespace RalnoVo
         /// </summary>
         public SoldaRexTexts(MsoLanguageID msoLanguageID)
         {
-            // CodeBase is a uri, so the directory comes back with a "file:\" prefix that must be
-            // removed before it can be used as a file path.
+            // CodeBase is a uri; its local path gives the folder on any platform.
             string localLocation = Path.GetDirectoryName(
-                                        Assembly.GetExecutingAssembly().CodeBase);
+                                        new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             // Remove the leading file locator ("file:\")
             if (localLocation.StartsWith(fileLocator))
             {

@@ -18,9 +18,9 @@ namespace RalnoVo
                 // Captions follow Word's language; on failure the designer captions stay and only
                 // a message box is shown.
                 this.texts = new SoldaRexTexts(Globals.ThisAddIn.Application.Language);
-                this.searchButton.Label = texts.Text(TextEnum.BUTTON_SEARCH);
-                this.settingsButton.Label = texts.Text(TextEnum.BUTTON_CONFIG);
-                this.searchRibbonGroup.Label = texts.Text(TextEnum.TEXT_SEARCH_TEXT);
+                this.searchButton.Label = texts.Text(TextEnum.SearchButton);
+                this.settingsButton.Label = texts.Text(TextEnum.SettingsButton);
+                this.searchRibbonGroup.Label = texts.Text(TextEnum.SearchRibbonGroup);
             }
             catch (Exception e)
             {
@@ -158,7 +158,7 @@ namespace RalnoVo
                 // available to the connection.
                 if (soldaRex == null)
                 {
-                    soldaRex = new SoldaRex(OfficeComponent.WORD, texts, SoldaRexOptions.All);
+                    soldaRex = new SoldaRex(OfficeComponent.Word, texts, SoldaRexOptions.All);
                     soldaRex.InsertImage = InsertPicture;
                     soldaRex.InsertText = InsertText;
                     soldaRex.InsertTable = InsertTable;

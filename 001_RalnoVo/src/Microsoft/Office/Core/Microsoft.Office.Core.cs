@@ -3,10 +3,9 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Core
 {
     /// <summary>
-    /// The type identifier binds this enum to the Office type with the same GUID and name, so
-    /// values can be exchanged with Office without referencing its interop assembly at run time.
+    /// Office's language ids, a plain public enum so that the Word host and the add-in share this
+    /// one type (an embedded type identifier would hide it from other assemblies).
     /// </summary>
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoLanguageID")]
     public enum MsoLanguageID
     {
         /// <summary>
