@@ -83,7 +83,7 @@ namespace RalnoVo
             };
 
             // start the asynchronous request
-            webRequest.BeginGetResponse(
+            BeginGetResponse(webRequest,
                 new AsyncCallback(SearchExecuted), requestState);
         }
 
@@ -96,13 +96,16 @@ namespace RalnoVo
             // Runs on a thread pool thread, so the callback must marshal any UI work itself; an
             // error response makes EndGetResponse throw here.
             SearchRequestState requestState = asyncResult.AsyncState as SearchRequestState;
-            HttpWebResponse response = 
-                (HttpWebResponse)requestState.Request.EndGetResponse(asyncResult);
-            requestState.StatusCode = response.StatusCode;
-            if (response.StatusCode == HttpStatusCode.OK)
+            // The response is closed once read, so its connection is free for the next request.
+            using (HttpWebResponse response =
+                (HttpWebResponse)requestState.Request.EndGetResponse(asyncResult))
             {
-                // Result is set only for an OK response and stays null otherwise.
-                requestState.Result = SearchResult.FromStream(response.GetResponseStream());
+                requestState.StatusCode = response.StatusCode;
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    // Result is set only for an OK response and stays null otherwise.
+                    requestState.Result = SearchResult.FromStream(response.GetResponseStream());
+                }
             }
             requestState.CallBack(requestState);
         }
@@ -174,7 +177,7 @@ namespace RalnoVo
 
             webRequest.UserAgent = this.UserAgent;
             // start the asynchronous request
-            webRequest.BeginGetResponse(new AsyncCallback(SearchExecuted), requestState);
+            BeginGetResponse(webRequest, new AsyncCallback(SearchExecuted), requestState);
         }
         #endregion
     }

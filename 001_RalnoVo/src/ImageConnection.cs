@@ -56,7 +56,7 @@ namespace RalnoVo
                 ImageId = imageId,
                 ImageInformation = imageInfo
             };
-            webRequest.BeginGetResponse(new AsyncCallback(ImageRetrieved), requestState);
+            BeginGetResponse(webRequest, new AsyncCallback(ImageRetrieved), requestState);
         }
 
         /// <summary>

@@ -1,3 +1,7 @@
+using System;
+using System.Net;
+using System.Threading;
+
 namespace RalnoVo
 {
     /// <summary>
@@ -15,5 +19,16 @@ namespace RalnoVo
         }
 
         protected string UserAgent { get; private set; }
+
+        /// <summary>
+        /// Starts the request and runs the callback on pool threads. The callbacks wait on the UI
+        /// thread, which itself waits for some responses, so neither the request nor the callback
+        /// may need that thread or hold up the completion of other responses (as under Mono).
+        /// </summary>
+        protected static void BeginGetResponse(HttpWebRequest webRequest, AsyncCallback callback, object requestState)
+        {
+            ThreadPool.QueueUserWorkItem(state => webRequest.BeginGetResponse(
+                asyncResult => ThreadPool.QueueUserWorkItem(result => callback(asyncResult)), requestState));
+        }
     }
 }

@@ -601,9 +601,10 @@ namespace RalnoVo
       string url = soldaRex.HintUrl;
       if (string.IsNullOrEmpty(url))
       {
-        // With no hint URL, the hint browser is hidden and its page is dropped.
+        // With no hint URL, the hint browser is hidden and its page is dropped (a blank page: Mono's
+        // browser cannot take a null Url).
         hintBrowser.Visible = false;
-        hintBrowser.Url = null;
+        hintBrowser.Url = new Uri("about:blank");
       }
       else
       {

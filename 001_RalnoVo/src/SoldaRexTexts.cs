@@ -38,7 +38,7 @@ namespace RalnoVo
             {
                 // Falls back to the ClickOnce data directory when the file is not next to the
                 // assembly; this throws if the add-in is not network deployed.
-                languageFile = ApplicationDeployment.CurrentDeployment.DataDirectory
+                languageFile = DeploymentDataDirectory()
                                 + Path.DirectorySeparatorChar + languageFileName;
             }
 
@@ -55,6 +55,15 @@ namespace RalnoVo
         public string Text(TextEnum id)
         {
             return this.texts[id, this.Language];
+        }
+
+        /// <summary>
+        /// A method of its own, so that a runtime without ClickOnce (Mono) only fails when the
+        /// fallback is taken.
+        /// </summary>
+        private static string DeploymentDataDirectory()
+        {
+            return ApplicationDeployment.CurrentDeployment.DataDirectory;
         }
 
         private string IsoLanguage(MsoLanguageID msoLanguageID)
