@@ -133,6 +133,7 @@ namespace RalnoVo
       textGroupBox.Controls.Add(nextImageButton);
       textGroupBox.Dock = DockStyle.Fill;
       textGroupBox.Name = "textGroupBox";
+      textGroupBox.Size = new Size(456, 528);
       textGroupBox.Text = "Content";
 
       stylesheetComboBox.DisplayMember = "Display";
