@@ -214,6 +214,7 @@ namespace RalnoVo.Tests
                 var form = Show(soldaRex);
                 var grid = Grid(form);
                 var fields = soldaRex.SelectedServer.DatabasesPreferencesList[0].ListFields;
+                Search(form, "tulip", "3 records");
                 WhenShown(f => f is DisplayFields, dialog =>
                 {
                     var list = Find<ListView>(dialog, "fieldsListView");
@@ -224,6 +225,7 @@ namespace RalnoVo.Tests
                 });
                 Click(form, "selectColumnsToolStripMenuItem");
                 Assert.True(fields[2].Hidden);
+                Assert.Equal(3, Inner(grid).RowCount);
 
                 grid.Columns[0].Width = 123;
                 Assert.Equal(123, fields[0].Width);

@@ -157,6 +157,7 @@ namespace Telerik.WinControls.UI
         readonly DataGridView grid;
         readonly Dictionary<int, int> pendingHeights = new Dictionary<int, int>();
         bool syncPending, inValueNeeded;
+        int rowCount;
 
         public RadGridView()
         {
@@ -178,6 +179,7 @@ namespace Telerik.WinControls.UI
                 if (e.Value == null && Columns[c] is GridViewImageColumn) e.Value = Blank;
             };
             grid.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, EventArgs.Empty);
+            grid.ColumnAdded += (s, e) => { if (grid.ColumnCount == 1 && rowCount > 0) grid.RowCount = rowCount; };
             grid.ColumnWidthChanged += (s, e) =>
             {
                 if (!(e.Column.Tag is GridViewDataColumn col)) return;
@@ -212,9 +214,10 @@ namespace Telerik.WinControls.UI
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public GridViewRowCollection Rows { get; }
 
-        /// <summary>Rows cannot exist without columns: with no columns a set is ignored.</summary>
+        /// <summary>The inner grid drops its rows with its columns, so the count is kept here and
+        /// given back when the first column is added again.</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public int RowCount { get => grid.RowCount; set { pendingHeights.Clear(); if (grid.ColumnCount > 0) grid.RowCount = value; } }
+        public int RowCount { get => rowCount; set { rowCount = value; pendingHeights.Clear(); if (grid.ColumnCount > 0) grid.RowCount = value; } }
 
         /// <summary>Selected rows, ordered by row index.</summary>
         [Browsable(false)]
