@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using Xunit;
 
@@ -92,6 +93,8 @@ namespace RalnoVo.Tests
             string url = new Uri(folder).AbsoluteUri;
             var errors = new List<string>();
             EventHandler<StyleSheetLoadErrorEventArgs> handler = (s, e) => errors.Add(((StyleSheetLoadException)e.Ex).Url);
+            // Every SoldaRex that an earlier test started listens too, and would show its message box.
+            typeof(Preferences).GetField("StyleSheetError", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Preferences.StyleSheetError += handler;
             try
             {
