@@ -49,9 +49,7 @@ namespace RalnoVo
             string searchStatement, 
             Delegates.SearchCallBack callBack)
         {
-            string urlParameter = database.GetUrl();
-            // A database url overrides the server's base url when it is not empty.
-            this.apiUrl = string.IsNullOrEmpty(urlParameter) ? server.BaseUrl : urlParameter;
+            this.apiUrl = ApiUrl(server, database);
             this.database = database.Name;
             this.search = searchStatement;
             // A new search always starts again at the first record.
@@ -159,8 +157,7 @@ namespace RalnoVo
 
         internal void BeginGetPointerFiles(UserServerPreferences server, UserDatabasePreferences database, int startFrom, Delegates.SearchCallBack callBack)
         {
-            string urlParameter = database.GetUrl();
-            this.apiUrl = string.IsNullOrEmpty(urlParameter) ? server.BaseUrl : urlParameter;
+            this.apiUrl = ApiUrl(server, database);
             // The database object is formatted by ToString rather than by its Name, unlike in
             // BeginSearch.
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(new Uri(string.Format(

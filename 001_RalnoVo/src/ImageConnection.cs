@@ -42,12 +42,9 @@ namespace RalnoVo
         private void BeginGetImage(UserServerPreferences server, UserDatabasePreferences database,
             string imageId, ImageInfo imageInfo, string size, Delegates.GetImageCallBack callBack)
         {
-            // A database url overrides the server's base url when it is not empty, as in Connection.
-            string urlParameter = database.GetUrl();
-            string apiUrl = string.IsNullOrEmpty(urlParameter) ? server.BaseUrl : urlParameter;
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(new Uri(string.Format(
                 "{0}/wwwopac.ashx?database={1}&command=getimage&value={2}{3}",
-                apiUrl, database.Name, imageId, size)));
+                ApiUrl(server, database), database.Name, imageId, size)));
             webRequest.UserAgent = this.UserAgent;
             ImageRequestState requestState = new ImageRequestState
             {

@@ -21,6 +21,15 @@ namespace RalnoVo
         protected string UserAgent { get; private set; }
 
         /// <summary>
+        /// A database url overrides the server's base url when it is not empty.
+        /// </summary>
+        protected static string ApiUrl(UserServerPreferences server, UserDatabasePreferences database)
+        {
+            string urlParameter = database.GetUrl();
+            return string.IsNullOrEmpty(urlParameter) ? server.BaseUrl : urlParameter;
+        }
+
+        /// <summary>
         /// Starts the request and runs the callback on pool threads. The callbacks wait on the UI
         /// thread, which itself waits for some responses, so neither the request nor the callback
         /// may need that thread or hold up the completion of other responses (as under Mono).
