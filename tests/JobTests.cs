@@ -257,10 +257,11 @@ namespace RalnoVo.Tests
             Run(() =>
             {
                 var form = Show(Start());
+                Search(form, "tulip", "3 records");
                 WhenShown(f => f is PointerFilesView, view =>
                 {
                     var grid = Grid(view);
-                    WaitFor(() => grid.RowCount == 4);
+                    WaitFor(() => grid.RowCount == 5);
                     Assert.Equal(new object[] { "1", "Rose favourites", "5", "anna" }, grid.Rows[0].Cells.Take(4).Select(c => c.Value));
                     Raise(Inner(grid), "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(1, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
                     WaitFor(() => (string)grid.Rows[0].Cells[0].Value == "2");
@@ -270,8 +271,10 @@ namespace RalnoVo.Tests
                 });
                 Find<RadButton>(form, "pointerFileButton").PerformClick();
 
-                WaitFor(() => Status(form).StartsWith("3 records"));
-                Assert.Equal("17", Grid(form).Rows[0].Cells[0].Value);
+                // Row 2 after sorting on title descending is "New acquisitions": prirefs 1 to 40, so
+                // row 35 lies on a later page, loaded with the pointer file's statement.
+                WaitFor(() => Status(form).StartsWith("40 records"));
+                Assert.Equal("36", Grid(form).Rows[35].Cells[0].Value);
             });
         }
 

@@ -35,7 +35,11 @@ namespace RalnoVo
         readonly SearchForm searchForm;
         readonly SoldaRex soldaRex;
         readonly SearchFormModel model;
-        string searchText;
+        /// <summary>
+        /// The statement the current result came from, typed words or a pointer file; its later
+        /// pages load with it.
+        /// </summary>
+        string searchStatement;
 
         internal SearchFormController(SearchForm searchForm, SoldaRex soldaRex)
         {
@@ -50,10 +54,10 @@ namespace RalnoVo
 
         internal void BeginSearch(string searchText)
         {
-            this.searchText = searchText;
+            searchStatement = SearchStatement(searchText);
             searchForm.SetWaitCursor(true);
 
-            soldaRex.BeginSearch(SelectedDatabase, SearchStatement(searchText), SearchCompleted);
+            soldaRex.BeginSearch(SelectedDatabase, searchStatement, SearchCompleted);
         }
 
         void SearchCompleted(SearchRequestState requestState)
@@ -91,7 +95,7 @@ namespace RalnoVo
                 // the page that holds it.
                 if (item < model.ResultPage.FirstItem || item > model.ResultPage.LastItem)
                 {
-                    soldaRex.BeginLoadPage(item, model.ResultPage.FirstItem, SearchStatement(searchText), PageLoaded);
+                    soldaRex.BeginLoadPage(item, model.ResultPage.FirstItem, searchStatement, PageLoaded);
                     autoResetEvent.WaitOne();
                 }
                 // Zero marks a priref not yet known. It is filled in while the row's page is
@@ -419,8 +423,8 @@ namespace RalnoVo
             // The wait cursor is set even when no search starts. Only SearchCompleted clears it.
             if (SelectedDatabase != null && !string.IsNullOrEmpty(pfNumber))
             {
-                var searchString = string.Format("pointer {0}", pfNumber);
-                soldaRex.BeginSearch(SelectedDatabase, searchString, SearchCompleted);
+                searchStatement = string.Format("pointer {0}", pfNumber);
+                soldaRex.BeginSearch(SelectedDatabase, searchStatement, SearchCompleted);
             }
         }
     }
