@@ -55,6 +55,12 @@ namespace RalnoVo.Tests
                 Assert.IsAssignableFrom<GridViewImageColumn>(columns[4]);
                 Assert.True(Find<WebBrowser>(form, "hintBrowser").Visible);
                 Assert.Equal(Url + "/hints/hint_en2.html", soldaRex.HintUrl);
+
+                // Switching the database with a row other than the first current shows its columns.
+                Search(form, "tulip", "3 records");
+                Grid(form).CurrentRow = Grid(form).Rows[1];
+                Find<ComboBox>(form, "databaseComboBox").SelectedIndex = 1;
+                Assert.Equal(new[] { "Title", "Author", "Year", "Cover" }, Grid(form).Columns.Select(c => c.HeaderText));
             });
         }
 

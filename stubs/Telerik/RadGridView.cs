@@ -145,9 +145,22 @@ namespace Telerik.WinControls.UI
         internal GridViewRowCollection(RadGridView owner) { this.owner = owner; }
         public int Count => owner.RowCount;
         public GridViewRowInfo this[int index] => new GridViewRowInfo(owner, index);
-        public void Clear() => owner.RowCount = 0;
+        /// <summary>Leaves no selected or current row, so no row that goes is selected on the way.</summary>
+        public void Clear() { owner.ClearSelection(); owner.CurrentRow = null; owner.RowCount = 0; }
         public IEnumerator<GridViewRowInfo> GetEnumerator() { for (int i = 0; i < Count; i++) yield return this[i]; }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A right-button press on a selected row leaves the selection as it is; some runtimes
+    /// would take it as a left one and select that row alone.</summary>
+    class InnerGrid : DataGridView
+    {
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            int row = HitTest(e.X, e.Y).RowIndex;
+            if (e.Button == MouseButtons.Right && row >= 0 && (Rows.GetRowState(row) & DataGridViewElementStates.Selected) != 0) return;
+            base.OnMouseDown(e);
+        }
     }
 
     /// <summary>A virtual-mode DataGridView: cell values come only from CellValueNeeded.</summary>
@@ -161,7 +174,7 @@ namespace Telerik.WinControls.UI
 
         public RadGridView()
         {
-            grid = new DataGridView
+            grid = new InnerGrid
             {
                 Dock = DockStyle.Fill, VirtualMode = true, ReadOnly = true, RowHeadersVisible = false,
                 SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = true,
