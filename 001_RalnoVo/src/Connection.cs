@@ -63,13 +63,14 @@ namespace RalnoVo
         /// </summary>
         private void ExecuteSearch( Delegates.SearchCallBack callBack)
         {
-            // The search statement and database name are inserted into the query without escaping.
+            // The search statement is escaped, so its & or # stays part of it; the database name
+            // is inserted as it is.
             HttpWebRequest webRequest = WebRequest.Create(
                 new Uri(string.Format(
                 "{0}/wwwopac.ashx?database={1}&search={2}&startFrom={3}&limit={4}&xmltype=grouped",
                 this.apiUrl,
                 this.database,
-                this.search,
+                Uri.EscapeDataString(this.search),
                 this.startFrom, 
                 limit))) as HttpWebRequest;
 

@@ -108,8 +108,8 @@ namespace PelnemexServer
         }
 
         /// <summary>
-        /// Reads the raw query, since the client sends search statements unescaped: an &amp; that
-        /// does not start a known parameter stays part of the search statement.
+        /// Reads the raw query: an unescaped &amp; that does not start a known parameter stays part
+        /// of the search statement.
         /// </summary>
         static Dictionary<string, string> ParseQuery(string rawUrl)
         {
