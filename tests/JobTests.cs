@@ -79,6 +79,11 @@ namespace RalnoVo.Tests
                 Assert.Equal("1", grid.Rows[0].Cells[0].Value);
                 var thumbnail = (Image)grid.Rows[1].Cells[4].Value;
                 Assert.True(thumbnail.Width <= 50 && thumbnail.Height <= 50);
+
+                // A row pages away from the loaded one, as the scroll bar jumps to it, gets its own page.
+                Search(form, "px", "70 records");
+                Assert.Equal("66", grid.Rows[65].Cells[0].Value);
+                Assert.Equal("41", grid.Rows[40].Cells[0].Value);
             });
         }
 
@@ -118,6 +123,11 @@ namespace RalnoVo.Tests
                 Find<ComboBox>(form, "stylesheetComboBox").SelectedIndex = 1;
                 Assert.Contains("pelnemex-brief", controller.FormatHtml());
                 Assert.Contains("Red Rose in a Glass Vase", controller.FormatHtml());
+
+                // A row past the loaded page, chosen before it is shown (as Ctrl+End does), shows its record.
+                Search(form, "px", "70 records");
+                SelectRows(form, 69);
+                WaitFor(() => controller.FormatHtml().Contains("Single Tulip"));
             });
         }
 

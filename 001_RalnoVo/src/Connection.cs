@@ -120,15 +120,16 @@ namespace RalnoVo
         internal void Locate(int recordIndex, int firstItem,
                 string searchStatement, Delegates.SearchCallBack callBack)
         {
-            // Moves one page back or forward relative to the current page, so startFrom can drop
-            // below 1 when paging back from the first page.
+            // Pages back or forward to the record, however far it lies from the page shown: back
+            // loads the page that ends at the record (never starting below 1), forward the page
+            // that starts at it.
             if (recordIndex < firstItem)
             {
-                this.startFrom -= limit;
+                this.startFrom = Math.Max(1, recordIndex - limit + 1);
             }
             else
             {
-                this.startFrom += limit;
+                this.startFrom = recordIndex;
             }
             this.search = searchStatement;
             this.ExecuteSearch(callBack);

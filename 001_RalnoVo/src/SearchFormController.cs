@@ -265,7 +265,7 @@ namespace RalnoVo
             // page.
             if (item < model.ResultPage.FirstItem || item > model.ResultPage.LastItem)
             {
-                soldaRex.BeginLoadPage(item, PrirefFound);
+                soldaRex.BeginLoadPage(item, model.ResultPage.FirstItem, searchStatement, PrirefFound);
                 findPrirefAutoResetEvent.WaitOne();
             }
             model.Prirefs[i] = model.ResultPage.Priref(i);
