@@ -184,6 +184,11 @@ namespace RalnoVo.Tests
                 Click(form, "insertMultipleImagesMenuItem");
                 Assert.Equal(6, images.Count);
                 Assert.Equal(3, texts.Count);
+
+                // A drawing that is not a bitmap goes in as one.
+                Search(form, "peonies", "1 records, image 1 of 1");
+                Find<RadButton>(form, "insertImageButton").PerformClick();
+                Assert.Equal(new Size(100, 75), images[6].Size);
             });
         }
 

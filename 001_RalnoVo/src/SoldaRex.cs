@@ -302,17 +302,24 @@ namespace RalnoVo
 
         /// <summary>
         /// Runs on the response thread; the image is inserted only for an OK status with an image
-        /// and a subscribed InsertImage, but the waiter is released in every case.
+        /// and a subscribed InsertImage, but the waiter is released in every case, even when the
+        /// insert throws. An image that is not a bitmap, such as a metafile, is drawn onto one.
         /// </summary>
         private void ImageRetrieved(ImageRequestState requestState)
         {
-            if (requestState.StatusCode == HttpStatusCode.OK
-                && requestState.Image != null
-                && this.InsertImage != null)
+            try
             {
-                this.InsertImage((Bitmap)requestState.Image);
+                if (requestState.StatusCode == HttpStatusCode.OK
+                    && requestState.Image != null
+                    && this.InsertImage != null)
+                {
+                    this.InsertImage(requestState.Image as Bitmap ?? new Bitmap(requestState.Image));
+                }
             }
-            insertedImage.Set();
+            finally
+            {
+                insertedImage.Set();
+            }
         }
 
         /// <summary>

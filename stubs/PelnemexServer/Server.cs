@@ -186,7 +186,8 @@ namespace PelnemexServer
             var file = string.IsNullOrEmpty(id) || id != Path.GetFileName(id) ? null : Path.Combine(DataFolder, "images", id);
             if (file == null || !File.Exists(file)) throw new ApiException("Image not found: '" + id + "'");
             var bytes = File.ReadAllBytes(file);
-            var jpeg = ContentType(file) == "image/jpeg";
+            var type = ContentType(file);
+            var jpeg = type == "image/jpeg";
             if (width > 0 || height > 0)
             {
                 using (var source = Image.FromStream(new MemoryStream(bytes)))
@@ -205,11 +206,12 @@ namespace PelnemexServer
                             }
                             scaled.Save(stream, jpeg ? ImageFormat.Jpeg : ImageFormat.Png);
                             bytes = stream.ToArray();
+                            type = jpeg ? "image/jpeg" : "image/png";
                         }
                     }
                 }
             }
-            Send(response, 200, jpeg ? "image/jpeg" : "image/png", bytes);
+            Send(response, 200, type, bytes);
         }
 
         void ServeFile(string relative, HttpListenerResponse response)
@@ -232,6 +234,7 @@ namespace PelnemexServer
                 case ".png": return "image/png";
                 case ".jpg": case ".jpeg": return "image/jpeg";
                 case ".gif": return "image/gif";
+                case ".wmf": return "image/x-wmf";
                 default: return "application/octet-stream";
             }
         }
