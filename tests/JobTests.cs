@@ -35,6 +35,16 @@ namespace RalnoVo.Tests
 
                 Assert.Equal(string.Format(soldaRex.Text(TextEnum.ServerNotConnectedString), deadUrl), error);
                 Assert.Equal(Url, soldaRex.SelectedServer.BaseUrl);
+
+                // OK on the connected server's URL closes without connecting again, where it would fail.
+                soldaRex.SelectedServer.BaseUrl = deadUrl;
+                WhenShown(f => f is SettingsDialog, dialog =>
+                {
+                    Find<RadButton>(dialog, "okButton").PerformClick();
+                    error = Find<TextBox>(dialog, "errorMessageTextBox").Text;
+                });
+                soldaRex.ShowSettingsWindow();
+                Assert.Equal("", error);
             });
         }
 

@@ -53,6 +53,7 @@ namespace RalnoVo
             else if (string.Compare(urlComboBox.Text, soldaRex.SelectedServer.BaseUrl, true) == 0)
             {
                 Close();
+                return;
             }
             Connect(urlComboBox.Text);
         }
