@@ -330,14 +330,18 @@ namespace RalnoVo
         }
 
         /// <summary>
-        /// On failure the previous DetailResult stays, yet the event is still set so the insert
-        /// loop never hangs.
+        /// On failure DetailResult is cleared, so nothing of the previous record goes in again, and
+        /// the event is still set so the insert loop never hangs.
         /// </summary>
         void RecordRetrieved(SearchRequestState requestState)
         {
             if (requestState.StatusCode == HttpStatusCode.OK && requestState.Result != null)
             {
                 model.DetailResult = requestState.Result;
+            }
+            else
+            {
+                model.DetailResult = null;
             }
             textRetrieved.Set();
         }
