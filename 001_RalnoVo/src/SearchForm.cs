@@ -264,10 +264,16 @@ namespace RalnoVo
     }
     
     /// <summary>
-    /// The on/off calls go through Invoke so the controller can call this from a non-UI thread.
+    /// A call from a non-UI thread goes through Invoke, so the cursor is read and set on the UI
+    /// thread.
     /// </summary>
     internal void SetWaitCursor(bool on)
     {
+      if (this.InvokeRequired)
+      {
+        this.Invoke(new Delegates.SetBoolFunc(SetWaitCursor), on);
+        return;
+      }
       if (on)
       {
         // The current cursor is saved only if it is not already the wait cursor. A repeated "on"

@@ -423,10 +423,10 @@ namespace RalnoVo
 
         void PointerFileSelected(string pfNumber)
         {
-            searchForm.SetWaitCursor(true);
-            // The wait cursor is set even when no search starts. Only SearchCompleted clears it.
+            // The wait cursor is set only when a search starts, since only SearchCompleted clears it.
             if (SelectedDatabase != null && !string.IsNullOrEmpty(pfNumber))
             {
+                searchForm.SetWaitCursor(true);
                 searchStatement = string.Format("pointer {0}", pfNumber);
                 soldaRex.BeginSearch(SelectedDatabase, searchStatement, SearchCompleted);
             }
