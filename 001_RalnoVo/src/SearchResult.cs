@@ -37,8 +37,8 @@ namespace RalnoVo
         {
             get
             {
-                // Item is one-based and absolute. The offset is +1, unlike RepCount, which uses
-                // the raw index.
+                // Item is the zero-based index over all hits, as the grid's row index, so the
+                // offset is +1 against the one-based FirstItem; RepCount uses the raw index.
                 var node = RecordList.ChildNodes[item - FirstItem + 1];
                 if (node != null)
                 {
