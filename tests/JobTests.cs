@@ -114,6 +114,11 @@ namespace RalnoVo.Tests
                 Assert.Equal(message + soldaRex.Text(TextEnum.NoHitsString), MessageBoxAfter(button.PerformClick));
                 words.Text = "rose\"";
                 Assert.StartsWith(soldaRex.Text(TextEnum.SoldaRexError) + ": ", MessageBoxAfter(button.PerformClick));
+
+                // A server that no longer answers is told, not the end of the host.
+                soldaRex.SelectedServer.BaseUrl = "http://127.0.0.1:" + FreePort() + "/officeConnect";
+                words.Text = "rose";
+                Assert.StartsWith(soldaRex.Text(TextEnum.SoldaRexError) + ": ", MessageBoxAfter(button.PerformClick));
             });
         }
 

@@ -95,15 +95,27 @@ namespace RalnoVo
             // Runs on a thread pool thread, so the callback must marshal any UI work itself; an
             // error response makes EndGetResponse throw here.
             SearchRequestState requestState = asyncResult.AsyncState as SearchRequestState;
-            // The response is closed once read, so its connection is free for the next request.
-            using (HttpWebResponse response =
-                (HttpWebResponse)requestState.Request.EndGetResponse(asyncResult))
+            try
             {
-                requestState.StatusCode = response.StatusCode;
-                if (response.StatusCode == HttpStatusCode.OK)
+                // The response is closed once read, so its connection is free for the next request.
+                using (HttpWebResponse response =
+                    (HttpWebResponse)requestState.Request.EndGetResponse(asyncResult))
                 {
-                    // Result is set only for an OK response and stays null otherwise.
-                    requestState.Result = SearchResult.FromStream(response.GetResponseStream());
+                    requestState.StatusCode = response.StatusCode;
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        // Result is set only for an OK response and stays null otherwise.
+                        requestState.Result = SearchResult.FromStream(response.GetResponseStream());
+                    }
+                }
+            }
+            catch (WebException ex)
+            {
+                // The callback gets the error status, or none (0) when the server does not answer.
+                using (HttpWebResponse response = ex.Response as HttpWebResponse)
+                {
+                    if (response != null)
+                        requestState.StatusCode = response.StatusCode;
                 }
             }
             requestState.CallBack(requestState);

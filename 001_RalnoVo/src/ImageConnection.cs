@@ -62,21 +62,33 @@ namespace RalnoVo
         private static void ImageRetrieved(IAsyncResult asyncResult)
         {
             ImageRequestState requestState = asyncResult.AsyncState as ImageRequestState;
-            using (HttpWebResponse response =
-                (HttpWebResponse)requestState.Request.EndGetResponse(asyncResult))
+            try
             {
-                requestState.StatusCode = response.StatusCode;
-                // The image keeps reading from its stream, so the stream stays open.
-                MemoryStream stream = new MemoryStream();
-                response.GetResponseStream().CopyTo(stream);
-                stream.Position = 0;
-                if (response.ContentType.StartsWith("image"))
+                using (HttpWebResponse response =
+                    (HttpWebResponse)requestState.Request.EndGetResponse(asyncResult))
                 {
-                    requestState.Image = Image.FromStream(stream);
+                    requestState.StatusCode = response.StatusCode;
+                    // The image keeps reading from its stream, so the stream stays open.
+                    MemoryStream stream = new MemoryStream();
+                    response.GetResponseStream().CopyTo(stream);
+                    stream.Position = 0;
+                    if (response.ContentType.StartsWith("image"))
+                    {
+                        requestState.Image = Image.FromStream(stream);
+                    }
+                    else
+                    {
+                        requestState.ErrorMessage = SearchResult.FromStream(stream).ErrorMessage;
+                    }
                 }
-                else
+            }
+            catch (WebException ex)
+            {
+                // As for searches: the error status, or none (0) when the server does not answer.
+                using (HttpWebResponse response = ex.Response as HttpWebResponse)
                 {
-                    requestState.ErrorMessage = SearchResult.FromStream(stream).ErrorMessage;
+                    if (response != null)
+                        requestState.StatusCode = response.StatusCode;
                 }
             }
             requestState.CallBack(requestState);
