@@ -41,6 +41,9 @@ namespace RalnoVo
 
         private void PointerFilesRead(SearchRequestState requestState)
         {
+            // A server that does not answer leaves the list as it was.
+            if (requestState.Result == null)
+                return;
             this.pointerFileList = requestState.Result.CreatePointerFileList();
             // Passes the total hit count, not the number of items on the page, so the view can
             // size itself for all pointer files.
@@ -104,7 +107,9 @@ namespace RalnoVo
 
         private void PageRead(SearchRequestState requestState)
         {
-            this.pointerFileList = requestState.Result.CreatePointerFileList();
+            // Without an answer the loaded page stays, and the waiting GetText still goes on.
+            if (requestState.Result != null)
+                this.pointerFileList = requestState.Result.CreatePointerFileList();
             this.waitForPage.Set();
         }
 
