@@ -112,11 +112,7 @@ namespace RalnoVo
             catch (WebException ex)
             {
                 // The callback gets the error status, or none (0) when the server does not answer.
-                using (HttpWebResponse response = ex.Response as HttpWebResponse)
-                {
-                    if (response != null)
-                        requestState.StatusCode = response.StatusCode;
-                }
+                requestState.StatusCode = ErrorStatus(ex);
             }
             requestState.CallBack(requestState);
         }

@@ -84,12 +84,8 @@ namespace RalnoVo
             }
             catch (WebException ex)
             {
-                // As for searches: the error status, or none (0) when the server does not answer.
-                using (HttpWebResponse response = ex.Response as HttpWebResponse)
-                {
-                    if (response != null)
-                        requestState.StatusCode = response.StatusCode;
-                }
+                // The callback gets the error status, or none (0) when the server does not answer.
+                requestState.StatusCode = ErrorStatus(ex);
             }
             requestState.CallBack(requestState);
         }

@@ -30,6 +30,17 @@ namespace RalnoVo
         }
 
         /// <summary>
+        /// The status of an error response, closing it, or none (0) when the server does not answer.
+        /// </summary>
+        protected static HttpStatusCode ErrorStatus(WebException ex)
+        {
+            using (HttpWebResponse response = ex.Response as HttpWebResponse)
+            {
+                return response == null ? 0 : response.StatusCode;
+            }
+        }
+
+        /// <summary>
         /// Starts the request and runs the callback on pool threads. The callbacks wait on the UI
         /// thread, which itself waits for some responses, so neither the request nor the callback
         /// may need that thread or hold up the completion of other responses (as under Mono).
