@@ -130,7 +130,7 @@ namespace RalnoVo
       previousImageButton.Enabled = false; // not until we have loaded an image
 
       insertSelectedRowsMenuItem.Visible = soldaRex.InsertSelectedRowsVisible;
-      insertRowsWithHeaderMenuItem.Visible = soldaRex.InserSelectedRowsWithHeadersVisible;
+      insertRowsWithHeaderMenuItem.Visible = soldaRex.InsertSelectedRowsWithHeadersVisible;
       insertMultipleImagesMenuItem.Visible = soldaRex.InsertMultipleImagesVisible;
       insertMultipleImagesPlusDataMenuItem.Visible = soldaRex.InsertMultipleImagesPlusTextVisible;
       
@@ -175,8 +175,8 @@ namespace RalnoVo
     /// </summary>
     private void MakeFlat(RadButton button)
     {
-      var f = button.RootElement.Children[0].Children[0] as Telerik.WinControls.Primitives.FillPrimitive;
-      f.GradientStyle = Telerik.WinControls.GradientStyles.Solid;
+      var fillPrimitive = button.RootElement.Children[0].Children[0] as Telerik.WinControls.Primitives.FillPrimitive;
+      fillPrimitive.GradientStyle = Telerik.WinControls.GradientStyles.Solid;
     }
 
     #endregion
@@ -411,27 +411,27 @@ namespace RalnoVo
 
     private void DatabaseComboBoxSelectedValueChanged(object sender, EventArgs e)
     {
-      var priorityComboBox = sender as ComboBox;
-      var database = priorityComboBox.SelectedValue as UserDatabasePreferences;
+      var comboBox = sender as ComboBox;
+      var database = comboBox.SelectedValue as UserDatabasePreferences;
       
       controller.SelectedDatabase = database;
     }
     
     private void StylesheetComboBoxSelectedValueChanged(object sender, EventArgs e)
     {
-      var priorityComboBox = sender as ComboBox;
-      var stylesheet = priorityComboBox.SelectedValue as StyleSheet;
+      var comboBox = sender as ComboBox;
+      var stylesheet = comboBox.SelectedValue as StyleSheet;
       
       controller.SelectedStyleSheet = stylesheet;
     }
 
     private void SearchTextBoxKeyDown(object sender, KeyEventArgs e)
     {
-      if (e.KeyValue != 13)
+      if (e.KeyCode != Keys.Enter)
       {
         return;
       }
-      // Key code 13 is Enter. Suppressing it keeps the key from reaching the text box before the
+      // Suppressing Enter keeps the key from reaching the text box before the
       // search button is clicked.
       e.SuppressKeyPress = true;
       searchButton.PerformClick();

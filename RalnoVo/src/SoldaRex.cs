@@ -64,16 +64,9 @@ namespace RalnoVo
             this.DataConnection = new Connection(userAgent);
             this.ImageConnection = new ImageConnection(userAgent);
 
-            try
-            {
-                // The search form is created once here and reused by every Search call, so it
-                // keeps its state between searches.
-                this.searchForm = new SearchForm(this);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            // The search form is created once here and reused by every Search call, so it
+            // keeps its state between searches.
+            this.searchForm = new SearchForm(this);
         }
 
         #endregion
@@ -149,7 +142,7 @@ namespace RalnoVo
             }
         }
 
-        internal bool InserSelectedRowsWithHeadersVisible
+        internal bool InsertSelectedRowsWithHeadersVisible
         {
             get
             {
@@ -400,9 +393,9 @@ namespace RalnoVo
             // is online, SelectedServer stays as it was.
             if( selected.Count() == 0)
             {
-                selected = from server2 in this.UserPreferences.ServerPreferences
-                           where server2.Online
-                           select server2;
+                selected = from server in this.UserPreferences.ServerPreferences
+                           where server.Online
+                           select server;
             }
 
             if (selected.Count() > 0)
