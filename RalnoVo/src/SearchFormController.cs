@@ -23,9 +23,9 @@ namespace RalnoVo
         /// Each event pairs one Begin call with its callback. The waiting thread must not be the
         /// thread that runs the callback, or it waits forever.
         /// </summary>
-        readonly AutoResetEvent autoResetEvent = new AutoResetEvent(false);
+        readonly AutoResetEvent gotPage = new AutoResetEvent(false);
         readonly AutoResetEvent gotThumbNail = new AutoResetEvent(false);
-        readonly AutoResetEvent findPrirefAutoResetEvent = new AutoResetEvent(false);
+        readonly AutoResetEvent gotPriref = new AutoResetEvent(false);
         readonly AutoResetEvent textRetrieved = new AutoResetEvent(false);
         Image returnedImage;
         /// <summary>
@@ -96,7 +96,7 @@ namespace RalnoVo
                 if (item < model.ResultPage.FirstItem || item > model.ResultPage.LastItem)
                 {
                     soldaRex.BeginLoadPage(item, model.ResultPage.FirstItem, searchStatement, PageLoaded);
-                    autoResetEvent.WaitOne();
+                    gotPage.WaitOne();
                 }
                 // Zero marks a priref not yet known. It is filled in while the row's page is
                 // loaded so that Select need not reload it.
@@ -112,7 +112,7 @@ namespace RalnoVo
         void PageLoaded(SearchRequestState requestState)
         {
             model.ResultPage = requestState.Result;
-            autoResetEvent.Set();
+            gotPage.Set();
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace RalnoVo
                     {
                         // Reference comparison keeps exactly one entry flagged Selected, so the
                         // choice persists.
-                        preference.Selected = (object)preference == model.SelectedDatabase;
+                        preference.Selected = preference == model.SelectedDatabase;
                     }
 
                     // Results, details and prirefs belong to the old database and are cleared.
@@ -266,7 +266,7 @@ namespace RalnoVo
             if (item < model.ResultPage.FirstItem || item > model.ResultPage.LastItem)
             {
                 soldaRex.BeginLoadPage(item, model.ResultPage.FirstItem, searchStatement, PrirefFound);
-                findPrirefAutoResetEvent.WaitOne();
+                gotPriref.WaitOne();
             }
             model.Prirefs[i] = model.ResultPage.Priref(i);
         }
@@ -274,7 +274,7 @@ namespace RalnoVo
         void PrirefFound(SearchRequestState requestState)
         {
             model.ResultPage = requestState.Result;
-            findPrirefAutoResetEvent.Set();
+            gotPriref.Set();
         }
 
         /// <summary>
