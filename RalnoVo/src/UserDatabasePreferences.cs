@@ -173,7 +173,7 @@ namespace RalnoVo
         /// Returns the list index of the n-th visible field. If n is out of range, the last index
         /// is returned.
         /// </summary>
-        private int ListIndex(int oldDisplayIndex)
+        private int ListIndex(int displayIndex)
         {
             int result = -1, i = -1;
             foreach (var listField in ListFields)
@@ -181,7 +181,7 @@ namespace RalnoVo
                 i++;
                 if (listField.Hidden) continue;
                 result++;
-                if (oldDisplayIndex == result)
+                if (displayIndex == result)
                     break;
             }
             return i;

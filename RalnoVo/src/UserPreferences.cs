@@ -167,7 +167,7 @@ namespace RalnoVo
         {
             try
             {
-                Preferences userServerPreference = Preferences.Load(url);
+                Preferences.Load(url);
             }
             catch(WebException)
             {
