@@ -18,7 +18,7 @@ namespace RalnoVo.Tests
         static PelnemexWordRibbon StartWord(MsoLanguageID language)
         {
             ThisAddIn.Start(new Microsoft.Office.Interop.Word.Application(language));
-            var ribbon = Globals.Ribbons.Ribbon1;
+            var ribbon = Globals.Ribbons.PelnemexWordRibbon;
             ribbon.PerformLoad();
             return ribbon;
         }

@@ -94,7 +94,7 @@ namespace RalnoVo
     [System.CodeDom.Compiler.GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "11.0.0.0")]
     internal sealed class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
     {
-        internal PelnemexWordRibbon Ribbon1
+        internal PelnemexWordRibbon PelnemexWordRibbon
         {
             get { return this.GetRibbon<PelnemexWordRibbon>(); }
         }

@@ -122,13 +122,13 @@ namespace RalnoVo
             selection.InsertBreak(WdBreakType.wdLineBreak);
         }
 
-        private void InsertImage(Cell cell, Bitmap bitMap)
+        private void InsertImage(Cell cell, Bitmap bitmap)
         {
             String tempPath = null;
             try
             {
                 tempPath = Path.GetTempFileName();
-                bitMap.Save(tempPath);
+                bitmap.Save(tempPath);
                 cell.Range.InlineShapes.AddPicture(tempPath);
             }
             finally
