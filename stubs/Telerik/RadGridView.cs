@@ -161,13 +161,17 @@ namespace Telerik.WinControls.UI
             if (e.Button == MouseButtons.Right && row >= 0 && (Rows.GetRowState(row) & DataGridViewElementStates.Selected) != 0) return;
             base.OnMouseDown(e);
         }
+
+        /// <summary>Empties the grid and puts its scroll bar back at the top, so the next count is shown from
+        /// its first row; some runtimes keep the old scroll position when the count is set again.</summary>
+        internal void ScrollToTop() { RowCount = 0; VerticalScrollBar.Value = 0; }
     }
 
     /// <summary>A virtual-mode DataGridView: cell values come only from CellValueNeeded.</summary>
     public class RadGridView : Control
     {
         static readonly Bitmap Blank = new Bitmap(1, 1);
-        readonly DataGridView grid;
+        readonly InnerGrid grid;
         readonly Dictionary<int, int> pendingHeights = new Dictionary<int, int>();
         bool syncPending, inValueNeeded;
         int rowCount;
@@ -230,7 +234,7 @@ namespace Telerik.WinControls.UI
         /// <summary>The inner grid drops its rows with its columns, so the count is kept here and
         /// given back when the first column is added again.</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public int RowCount { get => rowCount; set { rowCount = value; pendingHeights.Clear(); if (grid.ColumnCount > 0) grid.RowCount = value; } }
+        public int RowCount { get => rowCount; set { rowCount = value; pendingHeights.Clear(); if (grid.ColumnCount > 0) { grid.ScrollToTop(); grid.RowCount = value; } } }
 
         /// <summary>Selected rows, ordered by row index.</summary>
         [Browsable(false)]
