@@ -204,6 +204,12 @@ namespace RalnoVo.Tests
                 Search(form, "peonies", "1 records, image 1 of 1");
                 Find<RadButton>(form, "insertImageButton").PerformClick();
                 Assert.Equal(new Size(100, 75), images[6].Size);
+
+                // A selected row that was never shown goes in too.
+                Search(form, "px", "70 records, image 1 of 1");
+                SelectRows(form, 0, 50);
+                Click(form, "insertMultipleImagesMenuItem");
+                Assert.Equal(9, images.Count);
             });
         }
 

@@ -320,6 +320,11 @@ namespace RalnoVo
         {
             foreach (var row in gridView.SelectedRows)
             {
+                // A row not shown yet has no priref, and it is found as Select finds it.
+                if (model.Prirefs[row.Index] == 0)
+                {
+                    FindPriref(row.Index);
+                }
                 var priref = model.Prirefs[row.Index];
                 soldaRex.BeginDetailSearch(model.SelectedDatabase, priref, RecordRetrieved);
                 textRetrieved.WaitOne();
