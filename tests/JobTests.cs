@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DorsaRex;
@@ -114,6 +116,21 @@ namespace RalnoVo.Tests
                 Assert.Equal(message + soldaRex.Text(TextEnum.NoHitsString), MessageBoxAfter(button.PerformClick));
                 words.Text = "rose\"";
                 Assert.StartsWith(soldaRex.Text(TextEnum.SoldaRexError) + ": ", MessageBoxAfter(button.PerformClick));
+
+                // Rows of a page that a stopped server does not send stay empty until it answers again,
+                // and a row chosen meanwhile tells the error.
+                string prefix = "http://127.0.0.1:" + FreePort() + "/officeConnect/";
+                string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+                var server = PelnemexServer.Server.Start(prefix, data);
+                soldaRex.SelectedServer.BaseUrl = server.BaseUrl;
+                Search(form, "px", "70 records, image 1 of 1");
+                server.Stop();
+                Assert.Equal("", Grid(form).Rows[65].Cells[0].Value);
+                Assert.StartsWith(soldaRex.Text(TextEnum.SoldaRexError) + ": ", MessageBoxAfter(() => SelectRows(form, 60)));
+                using (PelnemexServer.Server.Start(prefix, data))
+                {
+                    Assert.Equal("66", Grid(form).Rows[65].Cells[0].Value);
+                }
 
                 // A server that no longer answers is told, not the end of the host.
                 soldaRex.SelectedServer.BaseUrl = "http://127.0.0.1:" + FreePort() + "/officeConnect";

@@ -99,8 +99,9 @@ namespace RalnoVo
                     gotPage.WaitOne();
                 }
                 // Zero marks a priref not yet known. It is filled in while the row's page is
-                // loaded so that Select need not reload it.
-                if (model.Prirefs[i] == 0)
+                // loaded so that Select need not reload it. A page the server did not send leaves
+                // the row empty, to be asked for again when it is shown again.
+                if (model.Prirefs[i] == 0 && item >= model.ResultPage.FirstItem && item <= model.ResultPage.LastItem)
                 {
                     model.Prirefs[i] = model.ResultPage.Priref(i);
                 }
@@ -109,9 +110,12 @@ namespace RalnoVo
             return text;
         }
 
+        /// <summary>
+        /// Keeps the loaded page when the server sent none.
+        /// </summary>
         void PageLoaded(SearchRequestState requestState)
         {
-            model.ResultPage = requestState.Result;
+            model.ResultPage = requestState.Result ?? model.ResultPage;
             gotPage.Set();
         }
 
@@ -268,12 +272,20 @@ namespace RalnoVo
                 soldaRex.BeginLoadPage(item, model.ResultPage.FirstItem, searchStatement, PrirefFound);
                 gotPriref.WaitOne();
             }
-            model.Prirefs[i] = model.ResultPage.Priref(i);
+            // A page the server did not send leaves the priref unknown (zero), and the detail
+            // search for it tells the server's error.
+            if (item >= model.ResultPage.FirstItem && item <= model.ResultPage.LastItem)
+            {
+                model.Prirefs[i] = model.ResultPage.Priref(i);
+            }
         }
 
+        /// <summary>
+        /// Keeps the loaded page when the server sent none.
+        /// </summary>
         void PrirefFound(SearchRequestState requestState)
         {
-            model.ResultPage = requestState.Result;
+            model.ResultPage = requestState.Result ?? model.ResultPage;
             gotPriref.Set();
         }
 
