@@ -73,11 +73,11 @@ namespace RalnoVo
             {
                 try
                 {
-                    Preferences userServerPreference = Preferences.Load(server.BaseUrl);
-                    if (userServerPreference != null)
+                    Preferences serverPreference = Preferences.Load(server.BaseUrl);
+                    if (serverPreference != null)
                     {
                         server.Online = true;
-                        server.SetServerPreference(userServerPreference);
+                        server.SetServerPreference(serverPreference);
                         // Skips the reset below; only a server that answered with non-null
                         // preferences keeps its selection.
                         continue;
@@ -122,10 +122,10 @@ namespace RalnoVo
         /// </summary>
         internal bool AddUrl(string url)
         {
-            Preferences userServerPreference = null;
+            Preferences serverPreference = null;
             try
             {
-                userServerPreference = Preferences.Load(url);
+                serverPreference = Preferences.Load(url);
             }
             catch (DirectoryNotFoundException)
             {
@@ -134,14 +134,14 @@ namespace RalnoVo
             {
             }
             
-            if (userServerPreference == null)
+            if (serverPreference == null)
                 return false;
 
             UserServerPreferences userServerPreferences = new UserServerPreferences();
             userServerPreferences.BaseUrl = url;
 
             userServerPreferences.Online = true;
-            userServerPreferences.SetServerPreference(userServerPreference);
+            userServerPreferences.SetServerPreference(serverPreference);
             
             // Keeps at most ten entries, newest first. With ten stored, the last one is dropped
             // before the new one goes in at index 0.
