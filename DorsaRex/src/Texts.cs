@@ -59,7 +59,7 @@ namespace DorsaRex
 
       const string TranslationsListElementName = "translationsList";
       const string TranslationElementName = "translation";
-      const string NameElementName = "name";
+      const string NameAttributeName = "name";
       const string TextElementName = "text";
       const string LanguageAttributeName = "language";
 
@@ -120,7 +120,7 @@ namespace DorsaRex
           {
             // Each translation element needs a name attribute matching a TextEnum member exactly,
             // case included; otherwise Parse throws and loading stops.
-            XmlAttribute nameAttribute = translation.Attributes[NameElementName];
+            XmlAttribute nameAttribute = translation.Attributes[NameAttributeName];
             TextEnum textId = (TextEnum) TextEnum.Parse(typeof (TextEnum), nameAttribute.Value);
             XmlNodeList textNodes = translation.SelectNodes(TextElementName);
             foreach (XmlNode textNode in textNodes)
