@@ -26,7 +26,7 @@ namespace RalnoVo
         readonly AutoResetEvent gotPage = new AutoResetEvent(false);
         readonly AutoResetEvent gotThumbNail = new AutoResetEvent(false);
         readonly AutoResetEvent gotPriref = new AutoResetEvent(false);
-        readonly AutoResetEvent textRetrieved = new AutoResetEvent(false);
+        readonly AutoResetEvent gotRecord = new AutoResetEvent(false);
         Image returnedImage;
         /// <summary>
         /// Shared blank image returned for every row that has no image id.
@@ -339,7 +339,7 @@ namespace RalnoVo
                 }
                 var priref = model.Prirefs[row.Index];
                 soldaRex.BeginDetailSearch(model.SelectedDatabase, priref, RecordRetrieved);
-                textRetrieved.WaitOne();
+                gotRecord.WaitOne();
                 soldaRex.DoInsertImage(model.SelectedDatabase, model.ImageInformation);
                 if (withText)
                     soldaRex.DoInsertText(FormatHtml());
@@ -360,7 +360,7 @@ namespace RalnoVo
             {
                 model.DetailResult = null;
             }
-            textRetrieved.Set();
+            gotRecord.Set();
         }
 
         internal void NextImage()
