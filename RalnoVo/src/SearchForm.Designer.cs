@@ -44,7 +44,7 @@ namespace RalnoVo
       searchContextMenuStrip = new ContextMenuStrip(components);
       selectColumnsToolStripMenuItem = new ToolStripMenuItem();
       searchPropertiesMenuItem = new ToolStripMenuItem();
-      radStatusStrip1 = new RadStatusStrip();
+      statusStrip = new RadStatusStrip();
       statusLabel = new RadLabelElement();
       officeShape1 = new OfficeShape();
       donutShape1 = new Telerik.WinControls.Tests.DonutShape();
@@ -216,16 +216,16 @@ namespace RalnoVo
       searchPropertiesMenuItem.Name = "searchPropertiesMenuItem";
       searchPropertiesMenuItem.Click += new System.EventHandler(SearchPropertiesMenuItemClick);
 
-      radStatusStrip1.Dock = DockStyle.Bottom;
-      radStatusStrip1.Items.AddRange(new ToolStripItem[] { statusLabel });
-      radStatusStrip1.Name = "radStatusStrip1";
+      statusStrip.Dock = DockStyle.Bottom;
+      statusStrip.Items.AddRange(new ToolStripItem[] { statusLabel });
+      statusStrip.Name = "statusStrip";
       statusLabel.Name = "statusLabel";
 
       AutoScaleDimensions = new SizeF(6F, 13F);
       AutoScaleMode = AutoScaleMode.Font;
       ClientSize = new Size(1000, 640);
       Controls.Add(splitContainer);
-      Controls.Add(radStatusStrip1);
+      Controls.Add(statusStrip);
       Icon = (Icon)resources.GetObject("$this.Icon");
       Name = "SearchForm";
       Text = "Search";

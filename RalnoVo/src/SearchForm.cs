@@ -72,7 +72,7 @@ namespace RalnoVo
     private PictureBox pictureBox;
     private RadButton previousImageButton;
     private RadButton nextImageButton;
-    private RadStatusStrip radStatusStrip1;
+    private RadStatusStrip statusStrip;
     private RadLabelElement statusLabel;
     private ToolStripMenuItem insertMultipleImagesMenuItem;
     private ToolStripMenuItem insertMultipleImagesPlusDataMenuItem;
