@@ -173,7 +173,7 @@ namespace Telerik.WinControls.UI
         static readonly Bitmap Blank = new Bitmap(1, 1);
         readonly InnerGrid grid;
         readonly Dictionary<int, int> pendingHeights = new Dictionary<int, int>();
-        bool syncPending, inValueNeeded;
+        bool syncPending, selectionPending, inValueNeeded;
         int rowCount;
 
         public RadGridView()
@@ -195,7 +195,12 @@ namespace Telerik.WinControls.UI
                 // Some runtimes draw an error glyph for a null image; a transparent pixel shows blank.
                 if (e.Value == null && Columns[c] is GridViewImageColumn) e.Value = Blank;
             };
-            grid.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, EventArgs.Empty);
+            grid.SelectionChanged += (s, e) =>
+            {
+                // A select-all or a range raises it once per row; pass it on once after all of them.
+                if (!IsHandleCreated) SelectionChanged?.Invoke(this, EventArgs.Empty);
+                else if (!selectionPending) { selectionPending = true; BeginInvoke((Action)(() => { selectionPending = false; SelectionChanged?.Invoke(this, EventArgs.Empty); })); }
+            };
             grid.ColumnAdded += (s, e) => { if (grid.ColumnCount == 1 && rowCount > 0) grid.RowCount = rowCount; };
             grid.ColumnWidthChanged += (s, e) =>
             {
